@@ -42,6 +42,7 @@ public class FileBrowser2D : MonoBehaviour {
 		
 		fb.guiSkin = skins[0];
 		
+		fb.fileTexture = file;
 		fb.directoryTexture = folder;
 		fb.backTexture = back;
 		fb.driveTexture = drive;
@@ -72,5 +73,7 @@ public class FileBrowser2D : MonoBehaviour {
 		// after uses virtual 600-wide coordinates.
 		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, scale);
 		
+		if (fb.draw())
+			enabled = false;
 	}
 }

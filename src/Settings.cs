@@ -213,6 +213,9 @@ public class Settings : MonoBehaviour {
 		}
 		
 	}
+	void Awake(){
+		loadPreviousSetting();
+	}
 	void Update(){
 		
 	}

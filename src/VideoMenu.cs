@@ -144,41 +144,14 @@ public class VideoMenu : MonoBehaviour
 		if (Settings.videoMenuEnabled) {
 			// Indices 0 to 3 are read directly, so hoverTabOptions must hold at least four
 			// entries.
-			if (hoverTabOptions [0] || hoverTabOptions [1] || hoverTabOptions [2] || hoverTabOptions [3] ||
+			VRView_Cardboard.updateDwell(hoverTabOptions [0] || hoverTabOptions [1] || hoverTabOptions [2] || hoverTabOptions [3] ||
 			    hoverRW || hoverPlay || hoverPause || hoverFF || hoverRL || 
 			    hoverResetView || 
 			    hover2D || hoverH_SBS || hoverF_SBS || 
 			    hoverLighter || hoverDarker ||
 			    hoverTVSizeBigger || hoverTVSizeSmaller ||
 			    hoverExit || hoverChooseFile ||
-			    hoverGoogleCorrection || hoverHorusCorrection || hoverLessCorrection || hoverMoreCorrection || hoverLessChroCorrection || hoverMoreChroCorrection) {
-				
-				Debug.Log("Hover");
-
-				Debug.Log(VRView_Cardboard.vrMouseTimer.ToString() + " - " + Time.deltaTime.ToString());
-
-				// Dwell timer. It counts down while any control is gazed at. Once it drops below
-				// zero and vrMouseUp is set, a single click (or a mouse-down for continuous
-				// controls) is injected. Clearing vrMouseUp keeps it to one trigger.
-				if (VRView_Cardboard.vrMouseTimer >= 0) {
-					VRView_Cardboard.vrMouseTimer -= Time.deltaTime;
-				} else {
-					if (VRView_Cardboard.vrMouseUp) {
-						VRView_Cardboard.vrMouseUp = false;
-						if (VRView_Cardboard.vrMouuseContinuousClick) {
-							CardboardGUIMouse.headMouseDownTriggered = true;
-							Debug.Log("headMouseDownTriggered");
-						} else {
-							CardboardGUIMouse.headMouseClickTriggered = true;
-							Debug.Log("headMouseClickTriggered");
-						}
-					}
-				}
-			} else {
-				// Looking away from every control resets the dwell state, so the countdown
-				// restarts on the next hover.
-				VRView_Cardboard.resetHover ();
-			}
+			    hoverGoogleCorrection || hoverHorusCorrection || hoverLessCorrection || hoverMoreCorrection || hoverLessChroCorrection || hoverMoreChroCorrection);
 		}
 	}
 
