@@ -46,18 +46,21 @@ public class Scene : IDisposable {
 	}
 
 	// A file TagLibSharp reads as an MP4 video: an ftyp box, then a moov box holding mvhd with its timescale and duration.
-	public string Video(string name, int seconds) {
+	public void Video(string name, int seconds) {
 		var mvhd = new byte[100];
-		mvhd[14] = 1000 >> 8; mvhd[15] = 1000 & 0xff;
-		BitConverter.GetBytes(seconds * 1000).Reverse().ToArray().CopyTo(mvhd, 16);
+		BigEndian(1000).CopyTo(mvhd, 12);
+		BigEndian(seconds * 1000).CopyTo(mvhd, 16);
 		string path = Path.Combine(home, name);
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
 		File.WriteAllBytes(path, Box("ftyp", "isom\0\0\0\0isom"u8.ToArray()).Concat(Box("moov", Box("mvhd", mvhd))).ToArray());
-		return path;
+	}
+
+	static byte[] BigEndian(int value) {
+		return BitConverter.GetBytes(value).Reverse().ToArray();
 	}
 
 	static byte[] Box(string type, byte[] body) {
-		return BitConverter.GetBytes(body.Length + 8).Reverse().Concat(type.Select(c => (byte)c)).Concat(body).ToArray();
+		return BigEndian(body.Length + 8).Concat(type.Select(c => (byte)c)).Concat(body).ToArray();
 	}
 
 	public void Dispose() {

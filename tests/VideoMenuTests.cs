@@ -5,12 +5,8 @@ using UnityEngine;
 using Xunit;
 
 public class VideoMenuTests {
-	// Picks movie.mp4 in the browser, selects it and opens the menu with the headset's trigger.
-	const string OPEN = "click movie.mp4\nclick Chọn\nlook away\ntap\n";
-
-	static float Intensity() {
-		return Scene.Find<Light>().intensity;
-	}
+	// Closes the browser and opens the menu with the headset's trigger.
+	const string MENU = "click Thoát\nlook away\ntap\n";
 
 	[Fact]
 	public void TriggerOpensMenuAndLastTabClosesIt() {
@@ -25,17 +21,17 @@ public class VideoMenuTests {
 	[Fact]
 	public void GazeDwellClicksAfterDwellTimeHoldsRepeatButtonsAndResetsOnLookingAway() {
 		using var scene = new Scene();
-		string shown = scene.Run("vr", "click Thoát\nlook away\ntap\nlook Phòng\nwait 0.5\nshow\nwait 1\nshow\n"
+		string shown = scene.Run("vr", MENU + "look Phòng\nwait 0.5\nshow\nwait 1\nshow\n"
 			+ "look away\nlook Sáng hơn\nwait 2\nlook away\nwait 2\n");
 		Assert.Matches("(?s)Button\tplay.*Label\tĐèn phòng", shown);
-		Assert.InRange(Intensity(), 0.4f, 0.7f);
+		Assert.InRange(Scene.Find<Light>().intensity, 0.4f, 0.7f);
 	}
 
 	[Fact]
 	public void PlaybackControlsMoveTheTimeAndVideoTypeSetsEyesAndScreen() {
 		using var scene = new Scene();
 		scene.Video("movie.mp4", 600);
-		string shown = scene.Run("vr", OPEN + "click pause\nlook away\nwait 2\nshow\nclick play\nlook away\nwait 2\nshow\n"
+		string shown = scene.Run("vr", "click movie.mp4\nclick Chọn\nlook away\ntap\nclick pause\nlook away\nwait 2\nshow\nclick play\nlook away\nwait 2\nshow\n"
 			+ "hold ff 0.5\nlook away\nshow\nhold rw 0.25\nlook away\nshow\nclick rl\nshow\n"
 			+ "click H-SBS\nshow\nclick F-SBS\nclick Đặt lại góc nhìn\n");
 		var times = Regex.Matches(shown, @"Label\t(\d+:\d+:\d+)").Select(match => match.Groups[1].Value).ToArray();
@@ -53,9 +49,9 @@ public class VideoMenuTests {
 	[Fact]
 	public void RoomTabChangesLightAndTVSizeAndChoosesAnotherFile() {
 		using var scene = new Scene();
-		scene.Run("vr", "click Thoát\nlook away\ntap\nclick Phòng\nhold Sáng hơn 0.5\nlook away\nhold Tối hơn 0.25\nlook away\n"
+		scene.Run("vr", MENU + "click Phòng\nhold Sáng hơn 0.5\nlook away\nhold Tối hơn 0.25\nlook away\n"
 			+ "hold Lớn hơn 0.5\nlook away\nhold Nhỏ hơn 0.25\nlook away\nclick Chọn tệp\n");
-		Assert.Equal(0.16f, Intensity(), 3);
+		Assert.Equal(0.16f, Scene.Find<Light>().intensity, 3);
 		Assert.InRange(Settings.resizeParameter, 1.15f, 1.17f);
 		Assert.Equal(Settings.resizeParameter, Scene.Find<VideoController>().transform.localScale.x);
 		Assert.True(Settings.fileBrowserEnabled);
@@ -65,7 +61,7 @@ public class VideoMenuTests {
 	[Fact]
 	public void LensTabSetsBothEyes() {
 		using var scene = new Scene();
-		string shown = scene.Run("vr", "click Thoát\nlook away\ntap\nclick Thấu kính\nclick Horus Lite\nshow\n"
+		string shown = scene.Run("vr", MENU + "click Thấu kính\nclick Horus Lite\nshow\n"
 			+ "hold Less 0.5\nlook away\nhold More 2 0.5\nlook away\n");
 		Assert.Contains("Label\t0.8\t\nRepeatButton\tMore", shown);
 		Assert.Contains("Label\t0.08\t\nRepeatButton\tMore", shown);
@@ -78,7 +74,7 @@ public class VideoMenuTests {
 	[Fact]
 	public void BackSavesSettingsThatTheNextStartRestores() {
 		using var scene = new Scene();
-		scene.Run("vr", "click Thoát\nlook away\ntap\nclick Thấu kính\nclick Horus Lite\nclick Phòng\nhold Sáng hơn 0.5\nback\n");
+		scene.Run("vr", MENU + "click Thấu kính\nclick Horus Lite\nclick Phòng\nhold Sáng hơn 0.5\nback\n");
 		scene.Run("vr", "");
 		Assert.Equal(31, Settings.roomLightParameter);
 		Assert.Equal(0.8f, Scene.Find<BarrelDistorsion>(1).spheCorrection);
