@@ -28,7 +28,6 @@ public class CardboardGUI : MonoBehaviour {
 
 public class CardboardGUIMouse : MonoBehaviour {
 	public static bool headMouseClickTriggered, headMouseDownTriggered;
-	bool holding;
 
 	void Update() {
 		Cardboard.mouseInjecting = headMouseClickTriggered;
@@ -36,7 +35,6 @@ public class CardboardGUIMouse : MonoBehaviour {
 			Engine.clicked = true;
 			headMouseClickTriggered = false;
 		}
-		if (headMouseDownTriggered != holding)
-			Engine.mouseHeld = holding = headMouseDownTriggered;
+		Engine.headMouseHeld = headMouseDownTriggered;
 	}
 }

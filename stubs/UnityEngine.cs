@@ -130,8 +130,8 @@ namespace UnityEngine {
 		public static bool Button(string text, params GUILayoutOption[] options) { return Button(new GUIContent(text)); }
 		public static bool Button(Texture2D image, params GUILayoutOption[] options) { return Button(new GUIContent(image)); }
 		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return Engine.Draw("Button", content, "") && Engine.clicked; }
-		public static bool RepeatButton(string text, params GUILayoutOption[] options) { return Engine.Draw("RepeatButton", new GUIContent(text), "") && Engine.mouseHeld; }
-		public static bool RepeatButton(Texture2D image, params GUILayoutOption[] options) { return Engine.Draw("RepeatButton", new GUIContent(image), "") && Engine.mouseHeld; }
+		public static bool RepeatButton(string text, params GUILayoutOption[] options) { return Engine.Draw("RepeatButton", new GUIContent(text), "") && (Engine.mouseHeld || Engine.headMouseHeld); }
+		public static bool RepeatButton(Texture2D image, params GUILayoutOption[] options) { return Engine.Draw("RepeatButton", new GUIContent(image), "") && (Engine.mouseHeld || Engine.headMouseHeld); }
 		public static void Label(string text, params GUILayoutOption[] options) { Engine.Draw("Label", new GUIContent(text), ""); }
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) {
 			Engine.Draw("HorizontalSlider", new GUIContent(""), value);
@@ -151,7 +151,7 @@ namespace UnityEngine {
 		public static List<Component> components = new List<Component>();
 		public static List<Control> controls = new List<Control>();
 		public static Vector2 pointer = new Vector2(-1, -1);
-		public static bool mouseHeld, clicked, tapped, quit;
+		public static bool mouseHeld, headMouseHeld, clicked, tapped, quit;
 		public static string typed = "";
 		public static KeyCode keyDown;
 
