@@ -123,8 +123,9 @@ public class VideoMenu : MonoBehaviour
 
 	void LateUpdate()
 	{
-		// While fast-forward is held, the position is not read back from the controller. Otherwise
-		// the controller's seek position would overwrite the position being advanced each frame.
+		// While fast-forward or rewind is held, the position is not read back from the controller.
+		// Otherwise the controller's seek position would overwrite the position being stepped each
+		// frame.
 		if (!lockPosUpdate) {
 			currentVideoPos = theVideoController.GetSeekPosition ();
 		}
@@ -206,7 +207,9 @@ public class VideoMenu : MonoBehaviour
 			GUILayout.Space(Screen.height/16);
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
+			bool rewinding = false;
 			if (GUILayout.RepeatButton(rwTexture, GUILayout.Width(Screen.width/Settings.buttonScale), GUILayout.Height(Screen.height/Settings.buttonScale))) {
+				lockPosUpdate = rewinding = true;
 				currentVideoPos -= ffSpeed;
 				if (currentVideoPos < 0) {
 					currentVideoPos = 0;
@@ -239,8 +242,8 @@ public class VideoMenu : MonoBehaviour
 					currentVideoPos = videoLength;
 				}
 				theVideoController.SeekTo(currentVideoPos);
-			} else {
-				// Runs whenever the FF repeat button is not held. This releases the lock so
+			} else if (!rewinding) {
+				// Runs whenever neither repeat button is held. This releases the lock so
 				// playback position tracking resumes.
 				lockPosUpdate = false;
 			}
@@ -361,7 +364,9 @@ public class VideoMenu : MonoBehaviour
 			if (GUILayout.RepeatButton(textDarker[Settings.languageCode])) {
 				if (Settings.roomLightParameter > 0) {
 					Settings.roomLightParameter -= 1;
-					roomLights [Settings.placeType].intensity = Settings.roomLightParameter * 0.01f;
+					if (roomLights [Settings.placeType] != null) {
+						roomLights [Settings.placeType].intensity = Settings.roomLightParameter * 0.01f;
+					}
 				}
 			}
 			VRView_Cardboard.checkButtonHoverContinuous(out hoverDarker);
@@ -369,7 +374,9 @@ public class VideoMenu : MonoBehaviour
 			if (GUILayout.RepeatButton(textLighter[Settings.languageCode])) {
 				if (Settings.roomLightParameter < 800) {
 					Settings.roomLightParameter += 1;
-					roomLights [Settings.placeType].intensity = Settings.roomLightParameter * 0.01f;
+					if (roomLights [Settings.placeType] != null) {
+						roomLights [Settings.placeType].intensity = Settings.roomLightParameter * 0.01f;
+					}
 				}
 			}
 			VRView_Cardboard.checkButtonHoverContinuous(out hoverLighter);

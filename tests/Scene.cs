@@ -32,10 +32,12 @@ public class Scene : IDisposable {
 		Engine.components.Clear();
 	}
 
-	public string Run(string scene, string commands) {
+	// built, if given, changes the scene's inspector values before it starts.
+	public string Run(string scene, string commands, Action built = null) {
 		Reset();
 		Console.SetError(log = new StringWriter());
 		Program.Build(scene);
+		built?.Invoke();
 		var output = new StringWriter();
 		Engine.Run(new StringReader(commands), output);
 		return output.ToString();

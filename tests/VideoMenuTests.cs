@@ -32,11 +32,11 @@ public class VideoMenuTests {
 		using var scene = new Scene();
 		scene.Video("movie.mp4", 600);
 		string shown = scene.Run("vr", "click movie.mp4\nclick Chọn\nlook away\ntap\nclick pause\nlook away\nwait 2\nshow\nclick play\nlook away\nwait 2\nshow\n"
-			+ "hold ff 0.5\nlook away\nshow\nhold rw 0.25\nlook away\nshow\nclick rl\nshow\n"
+			+ "hold ff 0.9\nlook away\nshow\nhold rw 0.9\nlook away\nshow\nclick rl\nshow\n"
 			+ "click H-SBS\nshow\nclick F-SBS\nclick Đặt lại góc nhìn\n");
 		var times = Regex.Matches(shown, @"Label\t(\d+:\d+:\d+)").Select(match => match.Groups[1].Value).ToArray();
 		Assert.Equal("0:10:0", times[1]);
-		Assert.Equal(new[] { "0:0:0", "0:0:2", "0:0:20", "0:0:11", "0:0:0" }, times.Where((time, i) => i % 2 == 0).Take(5));
+		Assert.Equal(new[] { "0:0:0", "0:0:2", "0:0:34", "0:0:2", "0:0:0" }, times.Where((time, i) => i % 2 == 0).Take(5));
 		Assert.Contains("Toggle\tH-SBS\tTrue", shown);
 		var video = Scene.Find<VideoController>();
 		Assert.Equal(0.5f, video.transform.localScale.x);
@@ -56,6 +56,10 @@ public class VideoMenuTests {
 		Assert.Equal(Settings.resizeParameter, Scene.Find<VideoController>().transform.localScale.x);
 		Assert.True(Settings.fileBrowserEnabled);
 		Assert.False(Settings.videoMenuEnabled);
+
+		// A place with no light still takes the darker and lighter steps.
+		scene.Run("vr", MENU + "click Phòng\nhold Sáng hơn 0.5\nlook away\nhold Tối hơn 0.25\n", () => Scene.Find<VideoMenu>().roomLights[0] = null);
+		Assert.Equal(16, Settings.roomLightParameter);
 	}
 
 	[Fact]
