@@ -97,7 +97,7 @@ public class VideoMenu : MonoBehaviour
 	{
 		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
-		if (Settings.languageCode == 1) {
+		if (Settings.languageCode == Settings.LANG_VN) {
 			for (int i = 0; i < tabOptionsVN.Length; i++) {
 				if (GUILayout.Button(tabOptionsVN [i])) {
 					tabSelected = i;
@@ -287,16 +287,16 @@ public class VideoMenu : MonoBehaviour
 			// updateVideoType is called only when the choice actually changes, not on every GUI
 			// event.
 			int oldVideoType = Settings.videoType;
-			is2D = Settings.videoType == 0;
-			isH_SBS = Settings.videoType == 1;
-			isF_SBS = Settings.videoType == 2;
+			is2D = Settings.videoType == Settings.NORMAL_2D;
+			isH_SBS = Settings.videoType == Settings.HSBS_3D;
+			isF_SBS = Settings.videoType == Settings.FSBS_3D;
 			GUILayout.Space(Screen.width/32);
 			is2D = GUILayout.Toggle(is2D, "2D");
 			VRView_Cardboard.checkButtonHover(out hover2D);
 			// The toggle that is checked last in this sequence wins. Turning a new toggle on
 			// therefore overrides the previously stored type and clears the others.
 			if (is2D == true) {
-				Settings.videoType = 0;
+				Settings.videoType = Settings.NORMAL_2D;
 				isH_SBS = false;
 				isF_SBS = false;
 			}
@@ -304,7 +304,7 @@ public class VideoMenu : MonoBehaviour
 			isH_SBS = GUILayout.Toggle(isH_SBS, "H-SBS");
 			VRView_Cardboard.checkButtonHover(out hoverH_SBS);
 			if (isH_SBS == true) {
-				Settings.videoType = 1;
+				Settings.videoType = Settings.HSBS_3D;
 				is2D = false;
 				isF_SBS = false;
 			}
@@ -312,7 +312,7 @@ public class VideoMenu : MonoBehaviour
 			isF_SBS = GUILayout.Toggle(isF_SBS, "F-SBS");
 			VRView_Cardboard.checkButtonHover(out hoverF_SBS);
 			if (isF_SBS == true) {
-				Settings.videoType = 2;
+				Settings.videoType = Settings.FSBS_3D;
 				is2D = false;
 				isH_SBS = false;
 			}
