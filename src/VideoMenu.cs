@@ -180,7 +180,7 @@ public class VideoMenu : MonoBehaviour
 		// roomLightParameter runs 0 to 800 and maps to intensity 0 to 8. For example, 150 gives
 		// 1.5.
 		if (roomLights [Settings.placeType] != null) {
-			roomLights [Settings.placeType].intensity = Settings.roomLightParameter * 0.01f;
+			roomLights [Settings.placeType].intensity = Settings.roomLightParameter * Settings.roomLightMultiplier;
 		}
 
 		// Resize is clamped on every GUI pass because the multiplicative steps below can overshoot
@@ -365,7 +365,7 @@ public class VideoMenu : MonoBehaviour
 				if (Settings.roomLightParameter > 0) {
 					Settings.roomLightParameter -= 1;
 					if (roomLights [Settings.placeType] != null) {
-						roomLights [Settings.placeType].intensity = Settings.roomLightParameter * 0.01f;
+						roomLights [Settings.placeType].intensity = Settings.roomLightParameter * Settings.roomLightMultiplier;
 					}
 				}
 			}
@@ -375,7 +375,7 @@ public class VideoMenu : MonoBehaviour
 				if (Settings.roomLightParameter < 800) {
 					Settings.roomLightParameter += 1;
 					if (roomLights [Settings.placeType] != null) {
-						roomLights [Settings.placeType].intensity = Settings.roomLightParameter * 0.01f;
+						roomLights [Settings.placeType].intensity = Settings.roomLightParameter * Settings.roomLightMultiplier;
 					}
 				}
 			}
