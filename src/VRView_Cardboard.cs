@@ -5,7 +5,7 @@ public class VRView_Cardboard : MonoBehaviour {
 
 	public static float vrMouseTimer = DWELL_TIME;
 	public static bool vrMouseUp = true;
-	public static bool vrMouuseContinuousClick = false;
+	public static bool vrMouseContinuousClick = false;
 
 	public static void checkButtonHover(out bool hover) {
 		hover = GUILayoutUtility.GetLastRect().Contains(Event.current.mousePosition);
@@ -15,13 +15,13 @@ public class VRView_Cardboard : MonoBehaviour {
 	public static void checkButtonHoverContinuous(out bool hover) {
 		checkButtonHover(out hover);
 		if (hover)
-			vrMouuseContinuousClick = true;
+			vrMouseContinuousClick = true;
 	}
 
 	public static void resetHover() {
 		vrMouseTimer = DWELL_TIME;
 		vrMouseUp = true;
-		vrMouuseContinuousClick = false;
+		vrMouseContinuousClick = false;
 		CardboardGUIMouse.headMouseDownTriggered = false;
 	}
 
@@ -39,7 +39,7 @@ public class VRView_Cardboard : MonoBehaviour {
 			} else {
 				if (vrMouseUp) {
 					vrMouseUp = false;
-					if (vrMouuseContinuousClick) {
+					if (vrMouseContinuousClick) {
 						CardboardGUIMouse.headMouseDownTriggered = true;
 						Debug.Log("headMouseDownTriggered");
 					} else {
