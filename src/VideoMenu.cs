@@ -170,7 +170,7 @@ public class VideoMenu : MonoBehaviour
 			return;
 		}
 
-		// Font size scales with screen width. For example, 1920 / 40 gives 48 px.
+		// Font size scales with screen width. For example, 1920 / 30 gives 64 px.
 		guiSkin.button.fontSize = Screen.width/Settings.fontScale;
 		guiSkin.label.fontSize = Screen.width/Settings.fontScale;
 		guiSkin.toggle.fontSize = Screen.width/Settings.fontScale;
